@@ -74,26 +74,26 @@ public class BrainCruncherUtils {
 		
 		_startPoint += _propOpe[0];
 		if (rand <= _startPoint) {
-			return GameConstants.ADDITION;
+			return ExpressionUtils.PLUS;
 		}
 		
 		_startPoint += _propOpe[1];
 		if (rand <= _startPoint) {
-			return GameConstants.SUBTRACTION;
+			return ExpressionUtils.SUB;
 		}
 		
 		_startPoint += _propOpe[2];
 		if (rand <= _startPoint) {
-			return GameConstants.MULTIPLICATION;
+			return ExpressionUtils.MUL;
 		}
 		
 		_startPoint += _propOpe[3];
 		if (rand <= _startPoint) {
-			return GameConstants.DIVISION;
+			return ExpressionUtils.DIV;
 		}
 
 		// Covers rand landing just above the summed weights because of float rounding.
-		return GameConstants.ADDITION;
+		return ExpressionUtils.PLUS;
 	}
 	
 	/// <summary>
@@ -104,16 +104,16 @@ public class BrainCruncherUtils {
 			
 		// Init _maxRand depending on option
 		switch (GameParams.OPTION_MODE) {
-		case GameConstants.BASIC_OPTION:
+		case GameParams.VERY_EASY:
 			_maxRand = 15;
 			break;
-		case GameConstants.L99_OPTION:
+		case GameParams.EASY:
 			_maxRand = 55;
 			break;
-		case GameConstants.L999_OPTION:
+		case GameParams.MEDIUM:
 			_maxRand = 99;
 			break;
-		case GameConstants.L3GIT_OPTION:
+		case GameParams.HARD:
 			_maxRand = 135;
 			break;
 		}
@@ -138,11 +138,11 @@ public class BrainCruncherUtils {
 		float[] _newExpress = new float[2];
 		
 		switch (operation) {
-			case GameConstants.ADDITION:
+			case ExpressionUtils.PLUS:
 				_newExpress[1] = Mathf.Round(MathUtils.getFloatRandomNumber(preResult, _maxRand));
 				_newExpress[0] = Mathf.Round(_newExpress[1] - preResult);
 				break;
-			case GameConstants.SUBTRACTION:
+			case ExpressionUtils.SUB:
 				if (preResult == 0) {
 					_newExpress[0] = _newExpress[1] = 0;
 				} else {
@@ -150,7 +150,7 @@ public class BrainCruncherUtils {
 					_newExpress[1] = Mathf.Round(preResult - _newExpress[0]);
 				}
 				break;
-			case GameConstants.MULTIPLICATION:
+			case ExpressionUtils.MUL:
 				if (preResult == 0) {
 					_newExpress[0] = Mathf.Round(MathUtils.getFloatRandomNumber(0, _maxRand));
 					_newExpress[1] = 0;
@@ -164,7 +164,7 @@ public class BrainCruncherUtils {
 					_newExpress[1]= Mathf.Round(preResult * _newExpress[0]);
 				}
 				break;
-			case GameConstants.DIVISION:
+			case ExpressionUtils.DIV:
 				if (preResult == 0) {
 					_newExpress[0] = Mathf.Round(MathUtils.getFloatRandomNumber(1, _maxRand));
 					_newExpress[1] = 0;

@@ -130,12 +130,9 @@ public class MenuController : MonoBehaviour {
 		Application.LoadLevel(GameParams.SETTINGS_SCENE);
 	}
 	
-	/// <summary>
-	/// Runs the same action as the rate button.
-	/// </summary>
 	private void onOtherGameClick (){
 		GameParams.playSound (buttonClickAudio);
-		RateUtils.Rate ();
+		RateUtils.OtherGames ();
 	}
 	
 	private void onRateClick (){

@@ -141,9 +141,9 @@ public class OptionController : MonoBehaviour {
 		GameParams.playSound(buttonClickAudio);
 		// A TYPE_MODE matching none of these cases plays the click sound but loads no scene.
 		switch (GameParams.TYPE_MODE) {
-		case GameParams.ADDITION:
-		case GameParams.MULTIPLICATION:
-		case GameParams.MENTAL:
+		case GameParams.ADDITION_AND_SUBTRACTION:
+		case GameParams.MULTIPLICATION_AND_DIVISION:
+		case GameParams.ALL_OPERATION:
 			Application.LoadLevel(GameParams.OPERATION_TRAINING_SCENE);
 			break;
 		case GameParams.BRAIN_CRUNCHER:
@@ -218,17 +218,17 @@ public class OptionController : MonoBehaviour {
 	
 	private void updateTitle() {
 		switch (GameParams.TYPE_MODE) {
-		case GameParams.ADDITION:
+		case GameParams.ADDITION_AND_SUBTRACTION:
 			title1.GetComponent<TextMesh>().text = "Addition &";
 			title2.GetComponent<TextMesh>().text = "Subtraction";
 			title3.GetComponent<TextMesh>().text = "";
 			break;
-		case GameParams.MULTIPLICATION:
+		case GameParams.MULTIPLICATION_AND_DIVISION:
 			title1.GetComponent<TextMesh>().text = "Multiplication";
 			title2.GetComponent<TextMesh>().text = "& Division";
 			title3.GetComponent<TextMesh>().text = "";
 			break;
-		case GameParams.MENTAL:
+		case GameParams.ALL_OPERATION:
 			title1.GetComponent<TextMesh>().text = "Mental";
 			title2.GetComponent<TextMesh>().text = "Arithmetic";
 			title3.GetComponent<TextMesh>().text = "";

@@ -347,18 +347,18 @@ public class PlusNumberController : MonoBehaviour {
 		
 		string expression = "";
 		
-		if (operation == GameParams.SMALLEST) {
+		if (operation == PlusNumberUtils.SMALLEST) {
 			expression += "Find the\nsmallest";
 			expressionText.GetComponent<TextMesh>().fontSize = EXPRESSION_GREATEST_SMALLEST_FONT_SIZE;
-		}else if (operation == GameParams.GREATEST) {
+		}else if (operation == PlusNumberUtils.GREATEST) {
 			expression += "Find the\ngreatest";
 			expressionText.GetComponent<TextMesh>().fontSize = EXPRESSION_GREATEST_SMALLEST_FONT_SIZE;
-		}else if (operation == GameParams.FRACTION) {
+		}else if (operation == PlusNumberUtils.FRACTION) {
 			// Fraction data: [0]/[1] is the prompt, [2]/[3] is the right answer, then three more
 			// pairs up to [9] fill the other slots.
 			expression += data[0] + "/" + data[1] + "\nis equivalent to ..";
 			expressionText.GetComponent<TextMesh>().fontSize = EXPRESSION_FRACTION_FONT_SIZE;
-		}else if (operation == GameParams.OPERATION_BALANCING) {
+		}else if (operation == PlusNumberUtils.MIXED) {
 			// Balancing data: [0]..[4] form the prompt with operator codes at [1] and [3], [5] is
 			// the right answer, and [6]..[8] fill the other slots.
 			expression += data[0] + PlusNumberUtils.getOperationString(data[1]) + data[2] + PlusNumberUtils.getOperationString(data[3]) + data[4];
@@ -373,7 +373,7 @@ public class PlusNumberController : MonoBehaviour {
 		
 		expressionText.GetComponent<TextMesh>().text = expression;
 		
-		if (operation == GameParams.FRACTION) {// fraction is special
+		if (operation == PlusNumberUtils.FRACTION) {// fraction is special
 			string[] fractions = new string[4];
 			fractions[0] = "" + data[2] + "/" + data[3];
 			fractions[1] = "" + data[4] + "/" + data[5];
@@ -401,7 +401,7 @@ public class PlusNumberController : MonoBehaviour {
 				}
 				++j;
 			}
-		}else if (operation == GameParams.OPERATION_BALANCING) {
+		}else if (operation == PlusNumberUtils.MIXED) {
 			buttonTexts[correctButton].GetComponent<TextMesh>().text = "" + data[5];
 			int j = 6;
 			for (int i = 0; i < 4; ++i) {
