@@ -39,7 +39,7 @@ public static class Player
 	// Runs one command: tap [NAME], back, wait SECONDS, quit.
 	public static string run(string line)
 	{
-		string[] words = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+		string[] words = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries);
 		string command = words.Length > 0 ? words[0] : string.Empty;
 		bool loaded = false;
 		if (command == "tap") {

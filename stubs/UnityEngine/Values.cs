@@ -49,11 +49,9 @@ namespace UnityEngine
 		}
 	}
 
+	// Only carried from a prefab to its copy; nothing turns.
 	public struct Quaternion
 	{
-		public float x;
-		public float y;
-		public float z;
 		public float w;
 
 		public static Quaternion identity {
