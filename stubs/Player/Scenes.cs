@@ -1,6 +1,7 @@
 // A stand-in for the Unity scene files, not the scenes themselves: each scene is built from its
 // controller's own public fields, with the sizes, tags and inactive objects that the scenes set.
 using System;
+using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 
@@ -13,19 +14,22 @@ public static class Scenes
 		typeof(PlusNumberOptionsController), typeof(BubbleNumberController)
 	};
 	private static readonly int[] audioSources = { 1, 2, 6, 7, 2, 4, 2, 4 };
-	private static readonly string[][] arraySizes = {
-		new string[0], new string[0], new[] { "buttons=15" }, new[] { "buttons=16" }, new string[0],
-		new[] { "buttons=6", "buttonTexts=4" }, new string[0], new[] { "buttons=13" }
+	private static readonly Dictionary<string, int>[] arraySizes = {
+		new Dictionary<string, int>(), new Dictionary<string, int>(), new Dictionary<string, int> { { "buttons", 15 } },
+		new Dictionary<string, int> { { "buttons", 16 } }, new Dictionary<string, int>(),
+		new Dictionary<string, int> { { "buttons", 6 }, { "buttonTexts", 4 } }, new Dictionary<string, int>(),
+		new Dictionary<string, int> { { "buttons", 13 } }
 	};
 	private static readonly string[][] startInactive = {
 		new string[0], new string[0], new[] { "completeBox" }, new[] { "resultLayer", "completeBox", "reviewBox" },
 		new string[0], new[] { "completeBox", "questionNoComponent" }, new string[0],
 		new[] { "completeBox", "scoreText", "levelText" }
 	};
-	private static readonly string[] menuTags = {
-		"setup=SetupButton", "otherGame=OtherGameButton", "rate=RateButton",
-		"additionAndSubtraction=AdditionAndSubtraction", "multiplicationAndDivision=MultiplicationAndDivision",
-		"feelClever=FeelingClever", "brainCruncher=BrainCruncher", "plusNumber=PlusNumber", "bubbleNumber=BubbleNumber"
+	private static readonly Dictionary<string, string> menuTags = new Dictionary<string, string> {
+		{ "setup", "SetupButton" }, { "otherGame", "OtherGameButton" }, { "rate", "RateButton" },
+		{ "additionAndSubtraction", "AdditionAndSubtraction" }, { "multiplicationAndDivision", "MultiplicationAndDivision" },
+		{ "feelClever", "FeelingClever" }, { "brainCruncher", "BrainCruncher" }, { "plusNumber", "PlusNumber" },
+		{ "bubbleNumber", "BubbleNumber" }
 	};
 
 	// Boxes are 2 by 2 and 4 apart, so a press that nudges one by half a unit overlaps no other.
@@ -55,7 +59,7 @@ public static class Scenes
 			} else if (field.FieldType == typeof(GameObject)) {
 				field.SetValue(controller, button(field.Name, place++));
 			} else if (field.FieldType == typeof(GameObject[])) {
-				GameObject[] items = new GameObject[arraySize(index, field.Name)];
+				GameObject[] items = new GameObject[arraySizes[index][field.Name]];
 				for (int i = 0; i < items.Length; i++) {
 					items[i] = button(field.Name + "[" + i + "]", place++);
 				}
@@ -68,26 +72,14 @@ public static class Scenes
 		}
 
 		if (index == GameParams.MENU_SCENE) {
-			foreach (string pair in menuTags) {
-				string[] parts = pair.Split('=');
-				find(parts[0]).tag = parts[1];
+			foreach (KeyValuePair<string, string> pair in menuTags) {
+				find(pair.Key).tag = pair.Value;
 			}
 		}
 		foreach (string name in startInactive[index]) {
 			find(name).SetActive(false);
 		}
 		Engine.reports.Add("scene " + index + " " + type.Name);
-	}
-
-	private static int arraySize(int index, string name)
-	{
-		foreach (string pair in arraySizes[index]) {
-			string[] parts = pair.Split('=');
-			if (parts[0] == name) {
-				return int.Parse(parts[1]);
-			}
-		}
-		return 0;
 	}
 
 	private static GameObject find(string name)

@@ -89,7 +89,7 @@ namespace UnityEngine
 		public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction)
 		{
 			List<RaycastHit2D> hits = new List<RaycastHit2D>();
-			foreach (GameObject go in Engine.scene.ToArray()) {
+			foreach (GameObject go in Engine.scene) {
 				if (!go.activeInHierarchy) {
 					continue;
 				}
