@@ -43,6 +43,8 @@ public class BrainCruncherControler : MonoBehaviour
 	float decreasePercentage = 0.5f;
 	float shakeSpeed = 150f;
 	int numberOfShakes = 10;
+	// The camera's x at rest, where every shake starts and ends, even one that starts during another.
+	float originalCameraX;
 	/// <summary>
 	/// Starts full, so the first question is not shown until one full period has run out on the
 	/// guide-free screen.
@@ -57,6 +59,7 @@ public class BrainCruncherControler : MonoBehaviour
 	void Start ()
 	{
 		Screen.sleepTimeout = SleepTimeout.NeverSleep;
+		originalCameraX = camera.transform.localPosition.x;
 		result = BrainCruncherUtils.getStartValue();
 		questionNo = 0;
 		finished = false;
@@ -128,6 +131,8 @@ public class BrainCruncherControler : MonoBehaviour
 		}
 
 		if (Input.GetMouseButtonDown (0)) {
+			// A press that misses every control leaves nothing selected for the release.
+			selectedGameObject = null;
 			if (reviewBox.activeSelf) {
 				return;
 			}
@@ -434,7 +439,7 @@ public class BrainCruncherControler : MonoBehaviour
 
 	private IEnumerator cameraShake() {
 		float hitTime = Time.time;
-		float originalPosition = camera.transform.localPosition.x;
+		float originalPosition = originalCameraX;
 		int shake = numberOfShakes;
 		float shakeDistance = startingShakeDistance;
 		while (shake > 0) {
@@ -451,7 +456,7 @@ public class BrainCruncherControler : MonoBehaviour
 			}
 			yield return Time.time;
 		}
-		// Puts the camera back exactly at its starting x once the shakes are done.
+		// Puts the camera back exactly at its rest x once the shakes are done.
 		camera.transform.localPosition = new Vector3(originalPosition, camera.transform.localPosition.y, camera.transform.localPosition.z);
 	}
 

@@ -82,6 +82,8 @@ public class BubbleNumberController : MonoBehaviour {
 		}
 
 		if (Input.GetMouseButtonDown (0)) {
+			// A press that misses every control leaves nothing selected for the release.
+			selectedGameObject = null;
 			Vector3 mousePosition = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 			RaycastHit2D[] hits = Physics2D.RaycastAll(mousePosition, Vector2.zero);
 			if(hits != null){

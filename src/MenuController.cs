@@ -56,6 +56,8 @@ public class MenuController : MonoBehaviour {
 		}
 		
 		if (Input.GetMouseButtonDown(0)){	
+			// A press that misses every control leaves nothing selected for the release.
+			selectedObj = null;
 			Vector3 touchObject = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 			// A zero direction makes RaycastAll a point query, returning every collider under the
 			// touch.

@@ -78,10 +78,13 @@ public class OperationTrainingController : MonoBehaviour {
 	private float decreasePercentage = .5f;
 	private float shakeSpeed = 150;
 	private int numberOfShakes = 10;
+	// The camera's x at rest, where every shake starts and ends, even one that starts during another.
+	private float originalCameraX;
 	// End Variables for Screen Shake
 
 	void Start () {
 		Screen.sleepTimeout = SleepTimeout.NeverSleep;
+		originalCameraX = camera.transform.localPosition.x;
 		
 		// Start Init Buttons
 		this.buttonPos = new Vector3[buttons.Length];
@@ -126,6 +129,8 @@ public class OperationTrainingController : MonoBehaviour {
 		}
 		
 		if (Input.GetMouseButtonDown (0)) {
+			// A press that misses every control leaves nothing selected for the release.
+			selectedGameObject = null;
 			// Before start, presses are ignored; the release that follows starts the round.
 			if (!started) {
 				return;
@@ -232,8 +237,10 @@ public class OperationTrainingController : MonoBehaviour {
 		textAnswer.GetComponent<TextMesh>().text = answer;
 		
 		float answerNum;
-		// If the text does not parse, such as a lone "-", answerNum stays 0 and is compared as 0.
-		float.TryParse (answer, out answerNum);
+		// Text that does not parse yet, such as a lone "-", waits for the next key.
+		if (!float.TryParse (answer, out answerNum)) {
+			return;
+		}
 		// Fractional results are checked on every keystroke, so the first key that differs is
 		// marked wrong at once.
 		if (MathUtils.isFloat (result)) {
@@ -248,8 +255,8 @@ public class OperationTrainingController : MonoBehaviour {
 			}
 		} else {
 			// Whole results are judged only once the typed number has the result's digit count;
-			// for 45, typing 4 waits and 45 is then checked.
-			if(result < 10){
+			// for 45 or -45, typing 4 or -4 waits and 45 or -45 is then checked.
+			if(Mathf.Abs(result) < 10){
 				if(answerNum == result){
 					validAnswer ();
 					return;
@@ -257,8 +264,8 @@ public class OperationTrainingController : MonoBehaviour {
 					invalidAnswer();
 					return;
 				}
-			} else if (result < 100) {
-				if(answerNum >= 10 && answerNum < 100){
+			} else if (Mathf.Abs(result) < 100) {
+				if(Mathf.Abs(answerNum) >= 10 && Mathf.Abs(answerNum) < 100){
 					if(answerNum == result){
 						validAnswer ();
 						return;
@@ -268,7 +275,7 @@ public class OperationTrainingController : MonoBehaviour {
 					}
 				}
 			} else {
-				if(answerNum >= 100){
+				if(Mathf.Abs(answerNum) >= 100){
 					if(answerNum == result){
 						validAnswer ();
 						return;
@@ -489,7 +496,7 @@ public class OperationTrainingController : MonoBehaviour {
 	IEnumerator cameraShake() {
 		float hitTime = Time.time;
 		// Only x oscillates; y and z are reread each frame.
-		float originalPosition = camera.transform.localPosition.x;
+		float originalPosition = originalCameraX;
 		int shake = numberOfShakes;
 		float shakeDistance = startingShakeDistance;
 		while(shake > 0) {
@@ -506,7 +513,7 @@ public class OperationTrainingController : MonoBehaviour {
 			}
 			yield return Time.time;
 		}
-		// Sets x back exactly to where it started, whatever the last sine step left.
+		// Sets x back exactly to its rest x, whatever the last sine step left.
 		camera.transform.localPosition = new Vector3(originalPosition,camera.transform.localPosition.y,camera.transform.localPosition.z);
 	}
 	

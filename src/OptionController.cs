@@ -71,6 +71,8 @@ public class OptionController : MonoBehaviour {
 		}
 
 		if (Input.GetMouseButtonDown(0)) {
+			// A press that misses every control leaves nothing selected for the release.
+			selectedObj = null;
 			Vector3 point = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 			RaycastHit2D[] hits = Physics2D.RaycastAll(point ,Vector2.zero);
 			foreach(RaycastHit2D hit in hits) {

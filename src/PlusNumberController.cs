@@ -69,11 +69,14 @@ public class PlusNumberController : MonoBehaviour {
 	private float decreasePercentage = 0.5f;
 	private float shakeSpeed = 100f;
 	private int numberOfShakes = 10;
+	// The camera's x at rest, where every shake starts and ends, even one that starts during another.
+	private float originalCameraX;
 	
 	// Use this for initialization
 	void Start () {
 		
 		Screen.sleepTimeout = SleepTimeout.NeverSleep;
+		originalCameraX = camera.transform.localPosition.x;
 		
 		// The countdown starts from timePerWave; right answers add recoverTime and wrong ones add
 		// descreaseTime.
@@ -132,6 +135,8 @@ public class PlusNumberController : MonoBehaviour {
 		}
 		
 		if (Input.GetMouseButtonDown(0)) {
+			// A press that misses every control leaves nothing selected for the release.
+			selectedGameObject = null;
 			Vector3 point = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 			RaycastHit2D[] hits = Physics2D.RaycastAll(point ,Vector2.zero);
 			foreach(RaycastHit2D hit in hits) {
@@ -288,10 +293,14 @@ public class PlusNumberController : MonoBehaviour {
 	
 	private IEnumerator rightSchedule() {
 		clearButtons();
+		// The answer slots stay off until updateExpression enables them for the next question, so
+		// a second tap cannot count the same answer again.
+		for (int i = 0; i < 4; ++i) {
+			disableButton(i);
+		}
 		expressionText.GetComponent<TextMesh>().text = "Right";
 		expressionText.GetComponent<TextMesh>().fontSize = EXPRESSION_RIGHT;
 		expressionText.GetComponent<TextMesh>().color = EXPRESSION_RIGHT_COLOR;
-		// Inputs are not blocked during this 0.3 s pause, but the answer labels are already blank.
 		yield return new WaitForSeconds(0.3f);
 		expressionText.GetComponent<TextMesh>().color = EXPRESSION_NORMAL;
 		updateExpression();
@@ -457,7 +466,7 @@ public class PlusNumberController : MonoBehaviour {
 	private IEnumerator cameraShake() {
 		float hitTime = Time.time;
 		// Only x is shaken and then restored; y and z keep their current values.
-		float originalPosition = camera.transform.localPosition.x;
+		float originalPosition = originalCameraX;
 		
 		int shake = numberOfShakes;
 		float shakeDistance = startingShakeDistance;
@@ -486,8 +495,6 @@ public class PlusNumberController : MonoBehaviour {
 	}
 	
 	private void shake() {
-		// Overlapping shakes from quick wrong answers each save the x they started at, which may
-		// already be offset, so the camera can finish away from its rest position.
 		StartCoroutine(cameraShake());
 	}
 	

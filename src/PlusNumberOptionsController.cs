@@ -88,6 +88,8 @@ public class PlusNumberOptionsController : MonoBehaviour {
 		
 		// Press on start or an option
 		if (Input.GetMouseButtonDown(0)) {
+			// A press that misses every control leaves nothing selected for the release.
+			selectedObj = null;
 			Vector3 touchPos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 			
 			// Uses a zero-length ray, so every 2D collider under the touch point is reported. The

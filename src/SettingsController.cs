@@ -85,6 +85,8 @@ public class SettingsController : MonoBehaviour {
 		
 		// Press on back, sound or a question option
 		if (Input.GetMouseButtonDown(0)) {
+			// A press that misses every control leaves nothing selected for the release.
+			selectedObj = null;
 			Vector3 touchPos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 			
 			RaycastHit2D[] allHits = Physics2D.RaycastAll(touchPos, Vector2.zero);

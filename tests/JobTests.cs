@@ -142,7 +142,9 @@ public class JobTests
 	public void exerciseGameScoresGreysAWrongChoiceAndEndsWithTheBest()
 	{
 		run("tap plusNumber", "tap mulDiv", "tap mixOpe", "tap greSma", "tap fraEql", "tap startButton", "wait 0.3");
-		run("tap buttons[" + choice(solve(text("expressionText")), true) + "]");
+		// A second tap during the pause after a right answer counts nothing.
+		int rightChoice = choice(solve(text("expressionText")), true);
+		run("tap buttons[" + rightChoice + "]", "tap buttons[" + rightChoice + "]");
 		Assert.Equal("4", text("scoreTxt"));
 		run("wait 0.4");
 		int wrongChoice = choice(solve(text("expressionText")), false);

@@ -103,6 +103,11 @@ namespace UnityEngine
 			return (float)Math.Round(f, MidpointRounding.ToEven);
 		}
 
+		public static float Abs(float f)
+		{
+			return Math.Abs(f);
+		}
+
 		public static float Floor(float f)
 		{
 			return (float)Math.Floor(f);
