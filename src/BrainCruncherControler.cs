@@ -235,16 +235,16 @@ public class BrainCruncherControler : MonoBehaviour
 	private void updateExpressionUI(){
 		string str = string.Empty;
 		switch (operation) {
-		case 0:
+		case ExpressionUtils.PLUS:
 			str += "Add ";
 			break;
-		case 1:
+		case ExpressionUtils.SUB:
 			str += "Subtract ";
 			break;
-		case 2:
+		case ExpressionUtils.MUL:
 			str += "Multiply by ";
 			break;
-		case 3:
+		case ExpressionUtils.DIV:
 			str += "Divide by ";
 			break;
 		}

@@ -48,18 +48,18 @@ public class BubbleController : MonoBehaviour {
 
 	// Set the bubble color depend on the operation
 	private void setBubbleColor(){
-		// Operations here are numbered 1 to 4; any other value leaves the sprite's own color.
+		// Any other operation leaves the sprite's own color.
 		switch (operation) {
-		case (1):
+		case BubbleUtils.ADD:
 			GetComponent<SpriteRenderer>().color = BUBBLE_RED;
 			break;
-		case (2):
+		case BubbleUtils.SUB:
 			GetComponent<SpriteRenderer>().color = BUBBLE_BLUE;
 			break;
-		case (3):
+		case BubbleUtils.MUL:
 			GetComponent<SpriteRenderer>().color = BUBBLE_YELLOW;
 			break;
-		case (4):
+		case BubbleUtils.DIV:
 			GetComponent<SpriteRenderer>().color = BUBBLE_GREEN;
 			break;
 		}

@@ -425,19 +425,18 @@ public class OperationTrainingController : MonoBehaviour {
 		bool isFloat = ExpressionUtils.getIsFloat ();
 		resetOperation ();
 		float[] expression = null;
-		// Operation codes: 0 add, 1 subtract, 2 multiply, 3 divide; expression holds operand,
-		// operand, result.
+		// The expression array holds operand, operand, result.
 		switch (operation) {
-		case 0:
+		case ExpressionUtils.PLUS:
 			expression = ExpressionUtils.getExpression2Plus (isFloat);
 			break;
-		case 1:
+		case ExpressionUtils.SUB:
 			expression = ExpressionUtils.getExpression2Sub (isFloat);
 			break;
-		case 2:
+		case ExpressionUtils.MUL:
 			expression = ExpressionUtils.getExpression2Mul (isFloat);
 			break;
-		case 3:
+		case ExpressionUtils.DIV:
 			expression = ExpressionUtils.getExpression2Div (isFloat);
 			break;
 		}
@@ -450,16 +449,16 @@ public class OperationTrainingController : MonoBehaviour {
 	private void updateExpressionText () {
 		string expressionString = string.Empty;
 		switch (operation) {
-		case 0:
+		case ExpressionUtils.PLUS:
 			expressionString += string.Empty + number_1 + "  +  " + number_2;
 			break;
-		case 1:
+		case ExpressionUtils.SUB:
 			expressionString += string.Empty + number_1 + "  -  " + number_2;
 			break;
-		case 2:
+		case ExpressionUtils.MUL:
 			expressionString += string.Empty + number_1 + "  ×  " + number_2;
 			break;
-		case 3:
+		case ExpressionUtils.DIV:
 			expressionString += string.Empty + number_1 + "  ÷  " + number_2;
 			break;
 		}

@@ -360,16 +360,16 @@ public class PlusNumberUtils
 	{
 		int[] datas = new int[9];
 		//operation
-		int[] array = new int[] { 1, 2, 3, 4 };
-		datas [1] = (int)array [MathUtils.getIntRandomNumber (0, array.Length)];
+		int[] array = new int[] { ADD, SUB, MUL, DIV };
+		datas [1] = array [MathUtils.getIntRandomNumber (0, array.Length)];
 		//plus or minus
-		datas [3] = (UnityEngine.Random.value >= 0.5f)?1:2;
+		datas [3] = (UnityEngine.Random.value >= 0.5f)?ADD:SUB;
 		int result = MathUtils.getIntRandomNumber (getMinNumber(), getMaxNumber () + 1);
 		// temp number
 		datas [4] = MathUtils.getIntRandomNumber (getMinNumber(), getMaxNumber () + 1);
 
 		// For minus the larger value becomes the result, keeping the answer non-negative.
-		if (datas [3] == 2)
+		if (datas [3] == SUB)
 		{
 			if (datas [4] > result)
 			{
@@ -385,7 +385,7 @@ public class PlusNumberUtils
 			datas [5] = result + datas [4];
 		}
 
-		if (datas [1] == 3) { // random for mul result
+		if (datas [1] == MUL) { // random for mul result
 			// product
 			if (result == 0) {
 				if (UnityEngine.Random.value >= 0.5f) {
@@ -408,7 +408,7 @@ public class PlusNumberUtils
 				datas [2] = (int)ar [MathUtils.getIntRandomNumber (0, ar.Count)];
 				datas [0] = result / datas [2];
 			}
-		} else if (datas [1] == 4) { // random for div result
+		} else if (datas [1] == DIV) { // random for div result
 			ArrayList ar = new ArrayList ();
 			// Keeps the dividend within the level maximum; stops at the first multiple that
 			// exceeds it.
@@ -421,10 +421,10 @@ public class PlusNumberUtils
 			}
 			datas [2] = (int)ar [MathUtils.getIntRandomNumber (0, ar.Count)];
 			datas [0] = result * datas [2];
-		} else if (datas[1] == 1) { // random for plus operator
+		} else if (datas[1] == ADD) { // random for plus operator
 			datas [0] = MathUtils.getIntRandomNumber (0, result + 1);
 			datas [2] = result - datas [0];
-		} else if (datas[1] == 2) { // random for minus operator
+		} else if (datas[1] == SUB) { // random for minus operator
 			// The left operand is at least the result, so the right one is never negative.
 			datas [0] = MathUtils.getIntRandomNumber (result, getMaxNumber () + 1);
 			datas [2] = datas [0] - result;
