@@ -145,43 +145,43 @@ public class MenuController : MonoBehaviour {
 	private void onAdditionSubtractionClick(){
 		GameParams.playSound (buttonClickAudio);
 		
-		// TYPE_MODE is read by later scenes; values 1 to 6 match the six mode buttons in order.
-		GameParams.TYPE_MODE = 1;
+		// TYPE_MODE is read by later scenes; each of the six mode buttons sets its own mode.
+		GameParams.TYPE_MODE = GameParams.ADDITION_AND_SUBTRACTION;
 		Application.LoadLevel(GameParams.OPTION_SCENE);
 	}
 	
 	private void onMultiplicationDivisionClick(){
 		GameParams.playSound (buttonClickAudio);
 		
-		GameParams.TYPE_MODE = 2;
+		GameParams.TYPE_MODE = GameParams.MULTIPLICATION_AND_DIVISION;
 		Application.LoadLevel(GameParams.OPTION_SCENE);
 	}
 	
 	private void onFeelingCleverClick(){
 		GameParams.playSound (buttonClickAudio);
 		
-		GameParams.TYPE_MODE = 3;
+		GameParams.TYPE_MODE = GameParams.ALL_OPERATION;
 		Application.LoadLevel(GameParams.OPTION_SCENE);
 	}
 	
 	private void onBrainCruncherClick(){
 		GameParams.playSound (buttonClickAudio);
 		
-		GameParams.TYPE_MODE = 4;
+		GameParams.TYPE_MODE = GameParams.BRAIN_CRUNCHER;
 		Application.LoadLevel(GameParams.OPTION_SCENE);
 	}
 	
 	private void onPlusNumberClick(){
 		GameParams.playSound (buttonClickAudio);
 		
-		GameParams.TYPE_MODE = 5;
+		GameParams.TYPE_MODE = GameParams.PLUS_NUMBER;
 		Application.LoadLevel(GameParams.PLUS_NUMBER_OPTIONS_SCENE);
 	}
 	
 	private void onBubbleNumberClick(){
 		GameParams.playSound (buttonClickAudio);
 		
-		GameParams.TYPE_MODE = 6;
+		GameParams.TYPE_MODE = GameParams.BUBBLE_NUMBER;
 		Application.LoadLevel(GameParams.BUBBLE_NUMBER_SCENE);
 	}
 }

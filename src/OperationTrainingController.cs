@@ -388,18 +388,18 @@ public class OperationTrainingController : MonoBehaviour {
 	
 	private void updateGuideBox() {
 		string modeText = string.Empty;
-		// Only modes 1 to 4 have a label here; any other leaves the text empty.
+		// Only the four training modes have a label here; any other leaves the text empty.
 		switch (GameParams.TYPE_MODE) {
-		case 1:
+		case GameParams.ADDITION_AND_SUBTRACTION:
 			modeText = "Addition & Subtraction";
 			break;
-		case 2:
+		case GameParams.MULTIPLICATION_AND_DIVISION:
 			modeText = "Multiplication & Division";
 			break;
-		case 3:
+		case GameParams.ALL_OPERATION:
 			modeText = "Mental Arithmetic";
 			break;
-		case 4:
+		case GameParams.BRAIN_CRUNCHER:
 			modeText = "The Mathematical Brain";
 			break;
 		}

@@ -224,7 +224,7 @@ public class SettingsController : MonoBehaviour {
 	void onQ10Click() {
 		GameParams.playSound(checkboxClickAudio);
 		
-		GameParams.QUESTION_NUMBER = 10;
+		GameParams.QUESTION_NUMBER = GameParams.QUESTION_NUMBER_10;
 				
 		updateQuestionUI();
 	}
@@ -232,7 +232,7 @@ public class SettingsController : MonoBehaviour {
 	void onQ20Click() {
 		GameParams.playSound(checkboxClickAudio);
 		
-		GameParams.QUESTION_NUMBER = 20;
+		GameParams.QUESTION_NUMBER = GameParams.QUESTION_NUMBER_20;
 				
 		updateQuestionUI();
 	}
@@ -240,7 +240,7 @@ public class SettingsController : MonoBehaviour {
 	void onQ30Click() {
 		GameParams.playSound(checkboxClickAudio);
 		
-		GameParams.QUESTION_NUMBER = 30;
+		GameParams.QUESTION_NUMBER = GameParams.QUESTION_NUMBER_30;
 				
 		updateQuestionUI();
 	}
@@ -248,7 +248,7 @@ public class SettingsController : MonoBehaviour {
 	void onQ40Click() {
 		GameParams.playSound(checkboxClickAudio);
 		
-		GameParams.QUESTION_NUMBER = 40;
+		GameParams.QUESTION_NUMBER = GameParams.QUESTION_NUMBER_40;
 				
 		updateQuestionUI();
 	}
@@ -256,7 +256,7 @@ public class SettingsController : MonoBehaviour {
 	void onQ50Click() {
 		GameParams.playSound(checkboxClickAudio);
 		
-		GameParams.QUESTION_NUMBER = 50;
+		GameParams.QUESTION_NUMBER = GameParams.QUESTION_NUMBER_50;
 				
 		updateQuestionUI();
 	}
@@ -278,7 +278,7 @@ public class SettingsController : MonoBehaviour {
 	/// none are.
 	/// </summary>
 	void updateQuestionUI() {
-		if (GameParams.QUESTION_NUMBER == 10) {
+		if (GameParams.QUESTION_NUMBER == GameParams.QUESTION_NUMBER_10) {
 			q10Bg.SetActive (true);
 			q10Cb.GetComponent<SpriteRenderer>().sprite = checkedSprite;
 		} else {
@@ -286,7 +286,7 @@ public class SettingsController : MonoBehaviour {
 			q10Cb.GetComponent<SpriteRenderer>().sprite = uncheckedSprite;			
 		}
 		
-		if (GameParams.QUESTION_NUMBER == 20) {
+		if (GameParams.QUESTION_NUMBER == GameParams.QUESTION_NUMBER_20) {
 			q20Bg.SetActive (true);
 			q20Cb.GetComponent<SpriteRenderer>().sprite = checkedSprite;
 		} else {
@@ -294,7 +294,7 @@ public class SettingsController : MonoBehaviour {
 			q20Cb.GetComponent<SpriteRenderer>().sprite = uncheckedSprite;
 		}
 		
-		if (GameParams.QUESTION_NUMBER == 30) {
+		if (GameParams.QUESTION_NUMBER == GameParams.QUESTION_NUMBER_30) {
 			q30Bg.SetActive (true);
 			q30Cb.GetComponent<SpriteRenderer>().sprite = checkedSprite;
 		} else {
@@ -302,7 +302,7 @@ public class SettingsController : MonoBehaviour {
 			q30Cb.GetComponent<SpriteRenderer>().sprite = uncheckedSprite;
 		}
 
-		if (GameParams.QUESTION_NUMBER == 40) {
+		if (GameParams.QUESTION_NUMBER == GameParams.QUESTION_NUMBER_40) {
 			q40Bg.SetActive (true);
 			q40Cb.GetComponent<SpriteRenderer>().sprite = checkedSprite;
 		} else {
@@ -310,7 +310,7 @@ public class SettingsController : MonoBehaviour {
 			q40Cb.GetComponent<SpriteRenderer>().sprite = uncheckedSprite;
 		}
 		
-		if (GameParams.QUESTION_NUMBER == 50) {
+		if (GameParams.QUESTION_NUMBER == GameParams.QUESTION_NUMBER_50) {
 			q50Bg.SetActive (true);
 			q50Cb.GetComponent<SpriteRenderer>().sprite = checkedSprite;
 		} else {
