@@ -214,7 +214,7 @@ public class BrainCruncherControler : MonoBehaviour
 		
 	private void updateRedBar(){
 		// The bar's full width is 21 units; at 2.5 s left of a 5 s period it is 10.5.
-		redBar.transform.localScale = new Vector3(((_time * 1.0f) / BrainCruncherUtils.timePerQuestion) * 21, redBar.transform.localScale.y, redBar.transform.localScale.z);
+		redBar.transform.localScale = new Vector3((_time / BrainCruncherUtils.timePerQuestion) * BrainCruncherUtils.MAX_X_SCALE, redBar.transform.localScale.y, redBar.transform.localScale.z);
 	}
 
 	private void updateExpression(){
@@ -387,7 +387,7 @@ public class BrainCruncherControler : MonoBehaviour
 		StartCoroutine (clearAnswerSchedule ());
 		resultLayerTitleText.GetComponent<TextMesh> ().color = EXPRESSION_ERROR;
 		// Two wrong answers end the game; the first only shakes the camera and clears the input.
-		if (wrongAttempts >= 2) {
+		if (wrongAttempts >= BrainCruncherUtils.MAX_WRONG_ATTEMPTS) {
 			finishGame(false);
 		}
 	}

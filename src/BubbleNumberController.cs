@@ -77,7 +77,7 @@ public class BubbleNumberController : MonoBehaviour {
 		
 		// Two missed bubbles end the game; showGameOverBox is guarded so the repeat calls on later
 		// frames do nothing.
-		if (BubbleUtils.missCounter >= 2) {
+		if (BubbleUtils.missCounter >= BubbleUtils.MAX_MISS_COUNTER) {
 			gameOver ();
 		}
 
