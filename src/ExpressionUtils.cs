@@ -56,13 +56,13 @@ public class ExpressionUtils
 		{
 		case GameParams.VERY_EASY:
 			// With probability 0 this never yields a decimal question.
-			return UnityEngine.Random.value < VERY_EASY_FLOAT_PROB?true:false;
+			return UnityEngine.Random.value < VERY_EASY_FLOAT_PROB;
 		case GameParams.EASY:
-			return UnityEngine.Random.value < EASY_FLOAT_PROB?true:false;
+			return UnityEngine.Random.value < EASY_FLOAT_PROB;
 		case GameParams.MEDIUM:
-			return UnityEngine.Random.value < MEDIUM_FLOAT_PROB?true:false;
+			return UnityEngine.Random.value < MEDIUM_FLOAT_PROB;
 		case GameParams.HARD:
-			return UnityEngine.Random.value < HARD_FLOAT_PROB?true:false;
+			return UnityEngine.Random.value < HARD_FLOAT_PROB;
 		default:
 			return false;
 		}

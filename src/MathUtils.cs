@@ -6,14 +6,12 @@ public class MathUtils {
 
 	public static int getIntRandomNumber(int min, int max)
 	{
-		int random = UnityEngine.Random.Range(min, max);
-		return random;
+		return UnityEngine.Random.Range(min, max);
 	}
 
 	public static float getFloatRandomNumber(float min, float max)
 	{
-		float random = UnityEngine.Random.Range(min, max);
-		return random;
+		return UnityEngine.Random.Range(min, max);
 	}
 
 	public static float roundOneDecimal(float f)

@@ -389,7 +389,7 @@ public class PlusNumberController : MonoBehaviour {
 			fractions[2] = "" + data[6] + "/" + data[7];
 			fractions[3] = "" + data[8] + "/" + data[9];
 			
-			buttonTexts[correctButton].GetComponent<TextMesh>().text = "" + fractions[0];
+			buttonTexts[correctButton].GetComponent<TextMesh>().text = fractions[0];
 			// Labels longer than five characters, such as "12/144", get a smaller font so they fit
 			// the button.
 			if (fractions[0].Length > 5) {
@@ -402,7 +402,7 @@ public class PlusNumberController : MonoBehaviour {
 				if (i == correctButton) {
 					continue;
 				}
-				buttonTexts[i].GetComponent<TextMesh>().text = "" + fractions[j];
+				buttonTexts[i].GetComponent<TextMesh>().text = fractions[j];
 				if (fractions[j].Length > 5) {
 					buttonTexts[i].GetComponent<TextMesh>().fontSize = 130;
 				}else {
