@@ -284,6 +284,9 @@ public class BubbleNumberController : MonoBehaviour {
 				updateScore();
 				checkLevelUp();
 				GameParams.playSound(bubbleDestroyAudio);
+				// A popping bubble leaves the Bubble tag, so a second tap of its result cannot score
+				// it again.
+				go.tag = "Untagged";
 				StartCoroutine(destroySchedule(go));
 			}
 		}

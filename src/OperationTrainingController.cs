@@ -33,6 +33,8 @@ public class OperationTrainingController : MonoBehaviour {
 	private float testTime;
 	private bool started;
 	private bool finished;
+	// True from a right answer until the next question shows.
+	private bool answered;
 	
 	private AudioSource swipeAudio;
 	private AudioSource buttonClickAudio;
@@ -211,6 +213,12 @@ public class OperationTrainingController : MonoBehaviour {
 			return;
 		}
 		
+		// Until the next question shows, keys are ignored, so a second tap cannot count the same
+		// answer again.
+		if (answered) {
+			return;
+		}
+		
 		GameParams.playSound(keyPressAudio, 0.05f);
 		
 		// delete button
@@ -307,6 +315,7 @@ public class OperationTrainingController : MonoBehaviour {
 	}
 	
 	private void validAnswer () {
+		answered = true;
 		GameParams.playSound (correctAudio);
 		StartCoroutine (clearAnswerSchedule (true));
 		
@@ -482,6 +491,7 @@ public class OperationTrainingController : MonoBehaviour {
 	}
 
 	private void updateExpression () {
+		answered = false;
 		questionNo++;
 		updateQuestionNo();
 		resetExpressionData ();

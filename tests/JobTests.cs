@@ -83,7 +83,8 @@ public class JobTests
 	[Fact]
 	public void trainingRoundEndsWithTimeBestAndWrongAttempts()
 	{
-		run("tap setup", "tap q10", "back", "tap additionAndSubtraction", "tap start", "tap");
+		// Very easy sums have one-digit results.
+		run("tap setup", "tap q10", "back", "tap additionAndSubtraction", "tap veryEasy", "tap start", "tap");
 		for (int question = 1; question <= 10; question++) {
 			Assert.Equal(question.ToString("D2") + "/10", text("questionNoText"));
 			int answer = solve(text("expressionText"));
@@ -92,6 +93,8 @@ public class JobTests
 				Assert.Contains("vibrate", screen);
 				run("wait 0.2");
 			}
+			// A second tap of the answer, before the next question shows, counts nothing.
+			type(answer);
 			type(answer);
 			run("wait 0.2");
 		}
@@ -176,16 +179,28 @@ public class JobTests
 	public void bubbleGamePopsTypedResultsAndEndsOnTwoMisses()
 	{
 		run("tap bubbleNumber", "wait 4.5");
-		type(solve(text("bubblePrefab(Clone)/Text")));
+		// Bubbles are popped as they come until one has a one-digit result: a second tap of that digit,
+		// while its bubble pops, scores nothing.
+		int score = 0;
+		int answer;
+		do {
+			if (score > 0) {
+				run("wait 2.5");
+			}
+			answer = solve(text("bubblePrefab(Clone)/Text"));
+			type(answer);
+			score++;
+		} while (answer > 9);
+		type(answer);
 		run("wait 0.2");
-		Assert.Equal("SCORE: 1", text("scoreText"));
+		Assert.Equal("SCORE: " + score, text("scoreText"));
 		Assert.Null(text("bubblePrefab(Clone)/Text"));
 
 		run("wait 16");
 		Assert.True(shows("completeBox"));
 		Assert.Matches(@"^REVIEW( \| \d+ . \d+ = \d+){2}$", text("reviewText"));
-		Assert.Equal("1", text("gameOverScoreText"));
-		Assert.Equal("1", text("gameOverBestText"));
+		Assert.Equal(score.ToString(), text("gameOverScoreText"));
+		Assert.Equal(score.ToString(), text("gameOverBestText"));
 		Assert.Contains("scene 0 MenuController", run("tap buttons[12]"));
 	}
 
